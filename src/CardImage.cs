@@ -1,0 +1,33 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TableAccessor;
+
+[ExecuteInEditMode]
+public class CardImage : uImageIcon
+{
+	[SerializeField]
+	protected CardTableAccessor.ID kind_;	// 種類
+
+	public CardImage()
+	{
+	}
+	
+	/////////////////////////////////////
+	// プロパティ
+	/////////////////////////////////////
+	public CardTableAccessor.ID Card{
+		get { return kind_; }
+		set {
+			if ( CardTableAccessor.ID.II_00 <= value
+				&& value <= CardTableAccessor.ID.Back )
+			{
+				kind_ = value;
+				IconNo = (uint)kind_ - 1;
+			}
+		}
+	}
+	public Image Image{ get{ return base.Image; } }
+
+
+	private void Start(){ Card = kind_; }
+}

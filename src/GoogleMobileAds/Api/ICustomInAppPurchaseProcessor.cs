@@ -1,0 +1,7 @@
+namespace GoogleMobileAds.Api
+{
+    public interface ICustomInAppPurchaseProcessor
+    {
+        void ProcessInAppPurchase(ICustomInAppPurchase purchase);
+    }
+}

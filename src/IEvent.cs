@@ -1,0 +1,7 @@
+/// <summary>
+/// Event interface.
+/// </summary>
+public interface IEvent {
+	string GetName();
+	object GetData();
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Event listener interface.
+/// </summary>
+public interface IEventListener {
+	bool HandleEvent(IEvent evt);
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+
+public partial class Loader
+{
+	/// <summary>
+	/// Thin typed wrappers over Load&lt;T&gt;, with the name passed through unchanged.
+	/// </summary>
+	public static TextAsset LoadText( string name )
+	{
+		TextAsset retAsset = Load<TextAsset>( name );
+		return retAsset;
+	}
+	
+	public static Object LoadObject( string name )
+	{
+		Object retObj = Load<Object>( name );
+		return retObj;
+	}
+}
