@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TableAccessor;
+using static TableAccessor;
 
 [ExecuteInEditMode]
 public class CardImage : uImageIcon
@@ -18,7 +18,7 @@ public class CardImage : uImageIcon
 	public CardTableAccessor.ID Card{
 		get { return kind_; }
 		set {
-			if ( CardTableAccessor.ID.II_00 <= value
+			if ( CardTableAccessor.ID.Start <= value
 				&& value <= CardTableAccessor.ID.Back )
 			{
 				kind_ = value;

@@ -219,7 +219,7 @@ public class GameMainController : MonoBehaviour, GameMainView.Notify, GMViewDeck
 
 		public virtual void OnCharaTap() {
 			if (!CharaCtrl.IsChange && !View.MessageDialog.IsSelect) {
-				CharaCtrl.SetSituation (CharaControl.E_SITUATION.Tap);	
+				CharaCtrl.SetSituation (CharaControl.E_SITUATION.Tap, null);	
 			}
 		}
 	};

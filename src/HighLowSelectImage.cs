@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TableAccessor;
+using static TableAccessor;
 
 [ExecuteInEditMode]
 public class HighLowSelectImage : uImageIcon

@@ -3,6 +3,11 @@ using UnityEngine;
 
 public partial class Loader
 {
+	public static T Load<T>( string name ) where T : Object
+	{
+		return Resources.Load<T>( name );
+	}
+
 	/// <summary>
 	/// Thin typed wrappers over Load&lt;T&gt;, with the name passed through unchanged.
 	/// </summary>

@@ -1,4 +1,4 @@
-using TableAccessor;
+using static TableAccessor;
 using UnityEngine;
 
 public class NumberString : SpriteString

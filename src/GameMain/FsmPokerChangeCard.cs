@@ -1,6 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using TableAccessor;
+using static TableAccessor;
 
 namespace GameMain
 {
