@@ -807,7 +807,7 @@ namespace UnityEngine
 			for ( Type t = src.GetType(); t != typeof( Object ); t = t.BaseType ) {
 				foreach ( FieldInfo f in t.GetFields( BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic ) ) {
 					bool serialized = t.Assembly == engine || f.IsPublic || f.IsDefined( typeof( SerializeField ), false );
-					if ( serialized && !f.IsNotSerialized && !f.IsInitOnly ) {
+					if ( serialized && !f.IsDefined( typeof( NonSerializedAttribute ), false ) && !f.IsInitOnly ) {
 						f.SetValue( dst, Remap( f.GetValue( src ), map ) );
 					}
 				}

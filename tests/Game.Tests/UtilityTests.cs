@@ -94,6 +94,60 @@ public class UtilityTests
 	}
 
 	[Fact]
+	public void DebugAxisRayKeepsItsWidthInScreenPixels()
+	{
+		GameObject cam = new GameObject( "Camera", typeof( Camera ) );
+		cam.transform.position = new Vector3( 0, 0, -10 );
+		GameObject parent = new GameObject( "Parent" );
+		parent.transform.localScale = new Vector3( 2, 2, 2 );
+		GameObject axis = new GameObject( "Axis" );
+		axis.transform.parent = parent.transform;
+		DebugAxisRay ray = axis.AddComponent<DebugAxisRay>();
+		ray.Init( "up", Color.white, 3.0f, 4.0f );
+		Host.RunFrame( 1.0f / 60 );
+
+		LineRenderer line = axis.GetComponent<LineRenderer>();
+		float per_pixel = 2 * 10 * Mathf.Tan( 30 * Mathf.Deg2Rad ) / 768;
+		Assert.Equal( Vector3.zero, line.GetPosition( 0 ) );
+		Assert.Equal( new Vector3( 0, 3, 0 ), line.GetPosition( 1 ) );
+		Assert.Equal( per_pixel * 4, line.startWidth, 4 );
+
+		parent.transform.position = new Vector3( 0, 0, 10 );
+		Host.RunFrame( 1.0f / 60 );
+		Assert.Equal( per_pixel * 4 * 2, line.startWidth, 4 );
+		Assert.Equal( new Vector3( 0, 0, 10 ), axis.transform.position );
+	}
+
+	[Fact]
+	public void ExtensionsPlayAnimationsAndBuildObjects()
+	{
+		GameObject obj = new GameObject( "Obj" );
+		Animation anim = obj.AddComponent<Animation>();
+		anim.AddClip( new AnimationClip(), "open" );
+		anim.AddClip( new AnimationClip(), "close" );
+		Assert.Equal( string.Empty, anim.GetCurrentPlayingAnimationClip() );
+		Assert.True( anim.PlayHead( "close" ) );
+		Assert.Equal( "close", anim.GetCurrentPlayingAnimationClip() );
+		Assert.False( anim.PlayHead( "none" ) );
+
+		obj.transform.position = new Vector3( 5, 0, 0 );
+		GameObject child = obj.CreateChild( "Child" );
+		Assert.Same( obj.transform, child.transform.parent );
+		Assert.Equal( Vector3.zero, child.transform.position );
+		GameObject other = new GameObject( "Other" );
+		obj.AddChild( other );
+		Assert.Same( obj.transform, other.transform.parent );
+
+		Assert.Null( obj.GetSafeComponent<TextMesh>() );
+		obj.SetText( "ignored" );
+		other.AddComponent<TextMesh>();
+		other.SetText( "hello" );
+		Assert.Equal( "hello", other.GetSafeComponent<TextMesh>().text );
+
+		Assert.Equal( "{x:1, y:2.5, z:-3}", ExtensionVector3.ToString( new Vector3( 1, 2.5f, -3 ) ) );
+	}
+
+	[Fact]
 	public void LoaderReadsResources()
 	{
 		Assert.StartsWith( "id,name,num,suit,rank", Loader.LoadText( "table/card" ).text );
