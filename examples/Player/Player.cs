@@ -11,7 +11,7 @@ using UnityEngine.Events;
 public class Player
 {
 	const float frame_g = 1.0f / 60.0f;
-	const float min_run_g = 1.0f;		// コマンドの後、最低限進める時間
+	const float min_run_g = 1.0f;		// コマンドの後に最低限進める時間(FsmGameOver は Update で 0.5 秒待つ)
 	const float max_run_g = 60.0f;
 
 	GameScene scene_;
@@ -168,11 +168,11 @@ public class Player
 	public static int Main( string[] args )
 	{
 		for ( int i = 0; i < args.Length; i += 2 ) {
-			string[] wh = i + 1 < args.Length ? args[i + 1].Split( 'x' ) : null;
-			if ( args[i] == "--seed" && wh != null ) {
-				UnityEngine.Random.InitState( int.Parse( args[i + 1] ) );
-			} else if ( args[i] == "--screen" && wh != null && wh.Length == 2 ) {
-				UnityEngine.Screen.SetResolution( int.Parse( wh[0] ), int.Parse( wh[1] ), false );
+			string[] value = i + 1 < args.Length ? args[i + 1].Split( 'x' ) : new string[0];
+			if ( args[i] == "--seed" && value.Length == 1 ) {
+				UnityEngine.Random.InitState( int.Parse( value[0] ) );
+			} else if ( args[i] == "--screen" && value.Length == 2 ) {
+				UnityEngine.Screen.SetResolution( int.Parse( value[0] ), int.Parse( value[1] ), false );
 			} else {
 				Console.Error.WriteLine( "usage: Player [--seed N] [--screen WxH] < commands" );
 				return 2;

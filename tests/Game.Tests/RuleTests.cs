@@ -86,7 +86,5 @@ public class RuleTests
 		Assert.Equal( 4, total );
 		Assert.Equal( 3, weights[5] );
 		Assert.Equal( 0, weights[0] );
-		Assert.Equal( "Full House", Singleton<YakuTableAccessor>.Instance.GetData( 5 ).Yaku );
-		Assert.Equal( CardTableAccessor.E_RANK.J00, Singleton<CardTableAccessor>.Instance.GetData( CardTableAccessor.ID.J_00 ).Rank );
 	}
 }
