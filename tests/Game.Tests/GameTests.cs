@@ -146,6 +146,8 @@ public class GameTests
 		Assert.Contains( "Your first hand.", Screen );
 		Until( Mode.PokerSelectCard );
 		p_.RunUntilIdle();
+		Assert.Equal( -400.0f, p_.Scene.Cards[0].transform.localPosition.x );
+		Assert.Equal( 400.0f, p_.Scene.Cards[4].transform.localPosition.x );
 		for ( uint i = 0; i < 5; i++ ) {
 			string id = Cards.HandCard( i ).IdName;
 			Assert.NotEqual( "Back", id );
