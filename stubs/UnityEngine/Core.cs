@@ -136,14 +136,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void StopAllCoroutines()
-		{
-			foreach ( Coroutine co in Host.coroutines_g ) {
-				if ( co.owner_ == this ) {
-					co.done_ = true;
-				}
-			}
-		}
 	}
 
 	public class YieldInstruction {}
@@ -390,8 +382,6 @@ namespace UnityEngine
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 
-		public Vector3 TransformPoint( Vector3 p ) { return localToWorldMatrix.MultiplyPoint( p ); }
-
 		public Vector3 InverseTransformPoint( Vector3 p )
 		{
 			if ( parent_ != null ) {
@@ -407,8 +397,6 @@ namespace UnityEngine
 			get { return parent_; }
 			set { SetParent( value, true ); }
 		}
-
-		public Transform root { get { return parent_ == null ? this : parent_.root; } }
 
 		public void SetParent( Transform p ) { SetParent( p, true ); }
 
@@ -435,7 +423,6 @@ namespace UnityEngine
 
 		public int childCount { get { return children_.Count; } }
 		public Transform GetChild( int index ) { return children_[index]; }
-		public int GetSiblingIndex() { return parent_ == null ? 0 : parent_.children_.IndexOf( this ); }
 
 		public void SetSiblingIndex( int index )
 		{
@@ -456,11 +443,6 @@ namespace UnityEngine
 
 		public Vector2 sizeDelta { get { return size_delta_; } set { size_delta_ = value; } }
 		public Vector2 pivot { get { return pivot_; } set { pivot_ = value; } }
-		public Vector2 anchoredPosition {
-			get { return localPosition; }
-			set { localPosition = new Vector3( value.x, value.y, localPosition.z ); }
-		}
-		public Rect rect { get { return new Rect( -pivot_.x * size_delta_.x, -pivot_.y * size_delta_.y, size_delta_.x, size_delta_.y ); } }
 	}
 
 	public static class Time

@@ -11,7 +11,6 @@ namespace UnityEngine
 		public Vector2( float x, float y ) { this.x = x; this.y = y; }
 
 		public static Vector2 zero { get { return new Vector2( 0, 0 ); } }
-		public static Vector2 one { get { return new Vector2( 1, 1 ); } }
 
 		public static Vector2 operator +( Vector2 a, Vector2 b ) { return new Vector2( a.x + b.x, a.y + b.y ); }
 		public static Vector2 operator -( Vector2 a, Vector2 b ) { return new Vector2( a.x - b.x, a.y - b.y ); }
@@ -36,12 +35,10 @@ namespace UnityEngine
 		public static Vector3 forward { get { return new Vector3( 0, 0, 1 ); } }
 
 		public float magnitude { get { return (float)Math.Sqrt( x * x + y * y + z * z ); } }
-		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 
 		public void Scale( Vector3 s ) { x *= s.x; y *= s.y; z *= s.z; }
 		public static Vector3 Scale( Vector3 a, Vector3 b ) { return new Vector3( a.x * b.x, a.y * b.y, a.z * b.z ); }
 		public static float Distance( Vector3 a, Vector3 b ) { return ( a - b ).magnitude; }
-		public static Vector3 Lerp( Vector3 a, Vector3 b, float t ) { t = Mathf.Clamp01( t ); return a + ( b - a ) * t; }
 
 		public static Vector3 operator +( Vector3 a, Vector3 b ) { return new Vector3( a.x + b.x, a.y + b.y, a.z + b.z ); }
 		public static Vector3 operator -( Vector3 a, Vector3 b ) { return new Vector3( a.x - b.x, a.y - b.y, a.z - b.z ); }
@@ -64,19 +61,6 @@ namespace UnityEngine
 		public Quaternion( float x, float y, float z, float w ) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
 		public static Quaternion identity { get { return new Quaternion( 0, 0, 0, 1 ); } }
-
-		public static Quaternion Euler( float ex, float ey, float ez )
-		{
-			// Unity の順序: Z, X, Y の順に回す
-			Quaternion qx = Axis( 1, 0, 0, ex ), qy = Axis( 0, 1, 0, ey ), qz = Axis( 0, 0, 1, ez );
-			return qy * qx * qz;
-		}
-
-		static Quaternion Axis( float ax, float ay, float az, float deg )
-		{
-			float h = deg * Mathf.Deg2Rad * 0.5f, s = (float)Math.Sin( h );
-			return new Quaternion( ax * s, ay * s, az * s, (float)Math.Cos( h ) );
-		}
 
 		public static Quaternion Inverse( Quaternion q ) { return new Quaternion( -q.x, -q.y, -q.z, q.w ); }
 
@@ -103,9 +87,7 @@ namespace UnityEngine
 		public Color( float r, float g, float b, float a = 1 ) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
 		public static Color white { get { return new Color( 1, 1, 1 ); } }
-		public static Color black { get { return new Color( 0, 0, 0 ); } }
 		public static Color gray { get { return new Color( 0.5f, 0.5f, 0.5f ); } }
-		public static Color clear { get { return new Color( 0, 0, 0, 0 ); } }
 
 		public override string ToString() { return string.Format( "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a ); }
 	}
@@ -165,16 +147,8 @@ namespace UnityEngine
 		public const float Deg2Rad = PI / 180f;
 
 		public static float Tan( float f ) { return (float)Math.Tan( f ); }
-		public static float Sin( float f ) { return (float)Math.Sin( f ); }
-		public static float Cos( float f ) { return (float)Math.Cos( f ); }
-		public static float Abs( float f ) { return Math.Abs( f ); }
-		public static float Min( float a, float b ) { return Math.Min( a, b ); }
-		public static float Max( float a, float b ) { return Math.Max( a, b ); }
 		public static float Pow( float f, float p ) { return (float)Math.Pow( f, p ); }
-		public static float Sqrt( float f ) { return (float)Math.Sqrt( f ); }
 		public static float Clamp( float v, float min, float max ) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01( float v ) { return Clamp( v, 0, 1 ); }
-		public static float Lerp( float a, float b, float t ) { return a + ( b - a ) * Clamp01( t ); }
-		public static bool Approximately( float a, float b ) { return Math.Abs( a - b ) < 1e-5f; }
 	}
 }
