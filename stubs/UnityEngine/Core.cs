@@ -150,62 +150,37 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner_;
 		internal bool done_;
-		Stack<IEnumerator> stack_ = new Stack<IEnumerator>();
+		IEnumerator routine_;
 		int resume_frame_;
 		float resume_time_;
-		Coroutine wait_for_;
 
 		internal Coroutine( MonoBehaviour owner, IEnumerator routine )
 		{
 			owner_ = owner;
-			stack_.Push( routine );
+			routine_ = routine;
 		}
 
 		internal bool IsAlive { get { return !done_ && owner_ != null && owner_.gameObject.activeInHierarchy; } }
 
-		internal bool IsReady {
-			get {
-				return Time.frameCount >= resume_frame_ && Time.time + 1e-4f >= resume_time_
-					&& ( wait_for_ == null || !wait_for_.IsAlive );
-			}
-		}
+		internal bool IsReady { get { return Time.frameCount >= resume_frame_ && Time.time + 1e-4f >= resume_time_; } }
 
-		// 次の yield まで進める
+		// 次の yield まで進める (null は次のフレーム、WaitForSeconds はその秒数の後)
 		internal void Step()
 		{
-			wait_for_ = null;
-			while ( stack_.Count > 0 ) {
-				IEnumerator e = stack_.Peek();
-				bool next;
-				try {
-					next = e.MoveNext();
-				} catch ( Exception ex ) {
-					Debug.LogError( ex );
-					done_ = true;
-					return;
-				}
-				if ( done_ ) {
-					return;
-				}
-				if ( !next ) {
-					stack_.Pop();
-					continue;
-				}
-				object y = e.Current;
-				resume_frame_ = Time.frameCount + 1;
-				resume_time_ = 0.0f;
-				if ( y is IEnumerator ) {
-					stack_.Push( (IEnumerator)y );
-					continue;
-				}
-				if ( y is WaitForSeconds ) {
-					resume_time_ = Time.time + ( (WaitForSeconds)y ).seconds_;
-				} else if ( y is Coroutine ) {
-					wait_for_ = (Coroutine)y;
-				}
+			bool next;
+			try {
+				next = routine_.MoveNext();
+			} catch ( Exception ex ) {
+				Debug.LogError( ex );
+				next = false;
+			}
+			if ( !next ) {
+				done_ = true;
 				return;
 			}
-			done_ = true;
+			WaitForSeconds wait = routine_.Current as WaitForSeconds;
+			resume_frame_ = Time.frameCount + 1;
+			resume_time_ = wait == null ? 0.0f : Time.time + wait.seconds_;
 		}
 	}
 
