@@ -130,7 +130,7 @@ public class CardControl {
 	
 	public void Shuffle() {
 		for (int i = 0; i < cards_.Length; ++i) {
-			int n = Random.Range(0, cards_.Length);
+			int n = Random.Range(i, cards_.Length);
 			Card tmp = cards_[i];
 			cards_[i] = cards_[n];
 			cards_[n] = tmp;

@@ -144,6 +144,7 @@ public class CharaControl
 
 		} else {
 			UnityEngine.Debug.LogError( "Unknown Situation Id: " + serif_id ) ;
+			RunCallback() ;
 		}
 	}
 }

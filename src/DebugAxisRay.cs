@@ -140,12 +140,13 @@ using UnityEngine;
             Vector3 end = position + direction * this.length_;
 
             Camera camera = Camera.main;
+            Vector3 eye = camera ? camera.transform.position : position;
 
             this.lineRenderer_.SetPosition (0, position);
             this.lineRenderer_.SetPosition (1, end);
 
-            this.lineRenderer_.SetWidth (CalcPixelHeightAtDist (camera, (position - camera.transform.position).magnitude) * this.width_,
-                CalcPixelHeightAtDist (camera, (end - camera.transform.position).magnitude) * this.width_);
+            this.lineRenderer_.SetWidth (CalcPixelHeightAtDist (camera, (position - eye).magnitude) * this.width_,
+                CalcPixelHeightAtDist (camera, (end - eye).magnitude) * this.width_);
         }
 
         /// <summary>

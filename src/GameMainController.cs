@@ -48,7 +48,7 @@ public class GameMainController : MonoBehaviour, GameMainView.Notify, GMViewDeck
 
 	public void start()
 	{
-		CurrentMode = Mode.Idle;
+		CurrentMode = Mode.Setup;
 		currentState_ = create(Mode.Setup);
 	}
 

@@ -69,6 +69,7 @@ namespace GameMain
 			} ) ;
 			
 			gm = title.Chara.gameObject ;
+			lpos = gm.transform.localPosition ;
 			gm.SetActive(true) ;
 			++effect_block_count ;
 			SetToPosTween( gm, new Vector3( 1200, lpos.y, lpos.z ),

@@ -116,7 +116,7 @@ namespace GameMain
                     // フェードしない
                     cdisp.SetAlpha( 1.0f );
                 }
-                gm.transform.SetSiblingIndex(1);
+                cdisp.transform.SetSiblingIndex(1);
             }
             while (block_count > 0)
             {

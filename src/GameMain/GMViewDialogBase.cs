@@ -26,6 +26,9 @@ namespace GameMain {
 				callback_ = callback;
 				iTween.ScaleTo(board_.gameObject, iTween.Hash("isLocal", true, "x", 0.0f, "y", 0.0f, "z", 0.0f, "time", 0.3f, "easetype", iTween.EaseType.easeOutExpo, "oncomplete", "OnCloseComplete", "oncompletetarget", this.gameObject));
 			}
+			else {
+				callback();
+			}
 		}
 
 		protected GameObject Board {

@@ -317,6 +317,37 @@ public class GameTests
 	}
 
 	[Fact]
+	public void CharacterGoesOnPastALineMissingFromTheSerifTable()
+	{
+		Boot();
+		p_.Do( "start" );
+		var serifs = (System.Collections.Generic.Dictionary<string, object>)typeof( CsvToDictionary )
+			.GetField( "CSVDictionary", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic )
+			.GetValue( Singleton<SerifTableAccessor>.Instance );
+		try {
+			// Tap の台詞 (cond 20: s20, s22) を表から外す
+			serifs.Remove( "20" );
+			serifs.Remove( "22" );
+			p_.Do( "chara" );
+		} finally {
+			World.Clear<SerifTableAccessor>();
+		}
+		Assert.True( p_.Do( "deal" ) );
+		Assert.Equal( Mode.PokerSelectCard, Current );
+	}
+
+	[Fact]
+	public void ClosingTheClosedMessageDialogStillCallsBack()
+	{
+		Boot();
+		Assert.False( p_.Scene.View.MessageDialog.IsOpen );
+		bool closed = false;
+		p_.Scene.View.MessageDialog.Close( () => { closed = true; } );
+		p_.RunUntilIdle();
+		Assert.True( closed );
+	}
+
+	[Fact]
 	public void G11_SoundPlaysEffectsFadesTheBgmAndMutes()
 	{
 		Boot();

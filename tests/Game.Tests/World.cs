@@ -17,7 +17,7 @@ static class World
 		Screen.SetResolution( 1360, 768, false );
 	}
 
-	static void Clear<T>() where T : class, new()
+	public static void Clear<T>() where T : class, new()
 	{
 		typeof( Singleton<T> ).GetField( "instance_g", BindingFlags.Static | BindingFlags.NonPublic ).SetValue( null, null );
 	}
