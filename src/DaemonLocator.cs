@@ -9,10 +9,7 @@ public class DaemonLocator<T> where T : MonoBehaviour
 
 	public static T Instance {
 		get {
-			if ( instance_g == null ) {
-				instance_g = Object.FindObjectOfType<T>();
-			}
-			if ( instance_g == null ) {
+			if ( !Valid ) {
 				GameObject gm = new GameObject( typeof( T ).Name );
 				instance_g = gm.AddComponent<T>();
 				Object.DontDestroyOnLoad( gm );

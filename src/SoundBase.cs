@@ -98,7 +98,7 @@ public abstract class SoundBase : MonoBehaviour
 
 	protected void SoundLoad( int id, string path, string key )
 	{
-		clips_[id] = Resources.Load<AudioClip>( path );
+		clips_[id] = Loader.Load<AudioClip>( path );
 	}
 
 	// ch -1 : 空いている効果音チャンネル
