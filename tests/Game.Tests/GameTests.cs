@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using Mode = GameMainController.Mode;
 
-// G1-G14: Player のシーンで、利用者と同じくタップとフレームで遊ぶ
+// Player のシーンで、利用者と同じくタップとフレームで遊ぶ
 public class GameTests
 {
 	Player p_;
@@ -77,7 +77,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G01_BootShowsTheTitle()
+	public void BootShowsTheTitle()
 	{
 		Boot();
 		Assert.Equal( Mode.Title, Current );
@@ -90,7 +90,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G02_StartReachesTheBetScreen()
+	public void StartReachesTheBetScreen()
 	{
 		Boot();
 		Assert.True( p_.Do( "start" ) );
@@ -104,7 +104,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G03_BetMovesWithinItsLimitsAndDealTakesIt()
+	public void BetMovesWithinItsLimitsAndDealTakesIt()
 	{
 		Boot();
 		p_.Do( "start" );
@@ -137,7 +137,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G04_DealShufflesAndOpensFiveCards()
+	public void DealShufflesAndOpensFiveCards()
 	{
 		Boot();
 		p_.Do( "start" );
@@ -156,7 +156,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G05_HoldKeepsACardAndDrawReplacesTheRest()
+	public void HoldKeepsACardAndDrawReplacesTheRest()
 	{
 		Boot();
 		p_.Do( "start" );
@@ -184,7 +184,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G06_HandResultPaysOrStartsANewRound()
+	public void HandResultPaysOrStartsANewRound()
 	{
 		WinFullHouse();
 		Assert.Equal( 10, Data.DupBetCoin );
@@ -203,7 +203,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G07_OddsBoardFollowsTheBet()
+	public void OddsBoardFollowsTheBet()
 	{
 		Boot();
 		p_.Do( "start" );
@@ -215,7 +215,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G08_DoubleUpDoublesTheStakeAndNoCollectsIt()
+	public void DoubleUpDoublesTheStakeAndNoCollectsIt()
 	{
 		WinFullHouse();
 		Assert.Equal( "10", Digits( p_.Scene.View.DoubleUp.transform.GetChild( 0 ) ) );
@@ -267,7 +267,7 @@ public class GameTests
 	[Theory]
 	[InlineData( "yes" )]
 	[InlineData( "no" )]
-	public void G09_GameOverAsksToPlayAgain( string answer )
+	public void GameOverAsksToPlayAgain( string answer )
 	{
 		Boot();
 		Data.TotalCoin = 1;
@@ -295,7 +295,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G10_CharacterTalksOnTapAndOnCreditMilestones()
+	public void CharacterTalksOnTapAndOnCreditMilestones()
 	{
 		Boot();
 		p_.Do( "start" );
@@ -348,7 +348,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G11_SoundPlaysEffectsFadesTheBgmAndMutes()
+	public void SoundPlaysEffectsFadesTheBgmAndMutes()
 	{
 		Boot();
 		p_.Scene.StartButton.onClick.Invoke();
@@ -372,7 +372,7 @@ public class GameTests
 	[Theory]
 	[InlineData( 1024, true )]
 	[InlineData( 1360, false )]
-	public void G12_BottomMaskShowsOnANarrowScreen( int width, bool shown )
+	public void BottomMaskShowsOnANarrowScreen( int width, bool shown )
 	{
 		World.Fresh();
 		UnityEngine.Screen.SetResolution( width, 768, false );
@@ -386,7 +386,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G13_CharacterTakesTapsOnlyInsideItsMask()
+	public void CharacterTakesTapsOnlyInsideItsMask()
 	{
 		Boot();
 		Assert.False( p_.Do( "chara" ) );
@@ -399,7 +399,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G14_PointerOverACardIsTracked()
+	public void PointerOverACardIsTracked()
 	{
 		Boot();
 		p_.Do( "start" );

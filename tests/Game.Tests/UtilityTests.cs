@@ -5,7 +5,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// U1-U7: ユーティリティを呼び出し側と同じように呼ぶ
+// ユーティリティを呼び出し側と同じように呼ぶ
 public class UtilityTests
 {
 	public UtilityTests() { World.Fresh(); }
