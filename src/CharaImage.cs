@@ -74,7 +74,7 @@ public class CharaImage : uImageIcon
 
 	private string SearchValueToKey( int val )
 	{
-		return string_to_chara.First( x => x.Value == (int)pose_ ).Key;
+		return string_to_chara.First( x => x.Value == val ).Key;
 	}
 
 	private void Start()

@@ -56,8 +56,7 @@ public class CondTableAccessor : TableAccessor
     /// <returns></returns>
     public bool IsContainsKey(int id)
     {
-        int key = (int)id;
-        return( CSVDictionary.ContainsKey(key.ToString()) );
+        return( CSVDictionary.ContainsKey(id.ToString()) );
     }
 
 	~CondTableAccessor()

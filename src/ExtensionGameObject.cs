@@ -11,7 +11,7 @@ public static class ExtensionGameObject
 		if(obj == null)
 		{
 			Debug.LogError("Expected to call gameobject but found null");
-			return (T)((object)null);
+			return null;
 		}
 		T component = obj.GetComponent<T>();
 		if(component == null)

@@ -10,7 +10,6 @@ public static class ExtensionVector3
 	/// <param name="vector">Vector.</param>
 	public static string ToString(this Vector3 vector)
 	{
-		string str = "{" + "x" + ":" + vector.x + ", " +  "y" + ":" + vector.y + ", " + "z" + ":" + vector.z + "}";
-		return str;
+		return "{x:" + vector.x + ", y:" + vector.y + ", z:" + vector.z + "}";
 	}
 }

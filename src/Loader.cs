@@ -13,13 +13,11 @@ public partial class Loader
 	/// </summary>
 	public static TextAsset LoadText( string name )
 	{
-		TextAsset retAsset = Load<TextAsset>( name );
-		return retAsset;
+		return Load<TextAsset>( name );
 	}
 	
 	public static Object LoadObject( string name )
 	{
-		Object retObj = Load<Object>( name );
-		return retObj;
+		return Load<Object>( name );
 	}
 }

@@ -12,7 +12,7 @@ public class NumberString : SpriteString
 	//こいつが表示オブジェクトを保持した時に変更されたら呼ばれる
 	protected override void UpdateObject( GameObject spr, string c )
 	{
-		NumberImage ni = spr.GetComponent<NumberImage>() as NumberImage;
+		NumberImage ni = spr.GetComponent<NumberImage>();
 		try
 		{
 			// データ変更
@@ -22,7 +22,7 @@ public class NumberString : SpriteString
 			float width = sprite.rect.width;
 			float height = sprite.rect.height;
 
-			RectTransform t = ni.GetComponent<RectTransform>() as RectTransform;
+			RectTransform t = ni.GetComponent<RectTransform>();
 			t.sizeDelta = new Vector2( width, height );
 		}
 		catch ( System.Exception e )

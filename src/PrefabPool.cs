@@ -64,7 +64,7 @@ public class PrefabPool : MonoBehaviour
 			Debug.LogError( "Instance Empty. " + prefab_.name );
 
 			// 溢れたらインスタンス化しつつ返す
-			ret = GameObject.Instantiate( prefab_ ) as GameObject;
+			ret = GameObject.Instantiate( prefab_ );
 		}
 
 		// Order: activate the copy, send PoolInit, then detach it to the scene root.
@@ -124,7 +124,7 @@ public class PrefabPool : MonoBehaviour
 		// is then destroyed.
 		while( i -- > 0 )
 		{
-			GameObject gm = GameObject.Instantiate( prefab ) as GameObject;
+			GameObject gm = GameObject.Instantiate( prefab );
 			Transform trans = gm.transform;
 			trans.SetParent( transform );
 			trans.localPosition = Vector3.zero;

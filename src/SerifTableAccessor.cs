@@ -64,8 +64,7 @@ public class SerifTableAccessor : TableAccessor
     /// <returns></returns>
     public bool IsContainsKey(int id)
     {
-        int key = (int)id;
-        return( CSVDictionary.ContainsKey(key.ToString()) );
+        return( CSVDictionary.ContainsKey(id.ToString()) );
     }
 
 	~SerifTableAccessor()

@@ -27,7 +27,7 @@ public abstract class SpriteString : MonoBehaviour
 		float left = -( text_.Length - 1 ) * width / 2.0f;
 		for ( int i = 0; i < objects_.Count || i < text_.Length; i++ ) {
 			if ( objects_.Count <= i ) {
-				objects_.Add( (GameObject)Instantiate( prefab_, transform ) );
+				objects_.Add( Instantiate( prefab_, transform ) );
 			}
 			GameObject obj = objects_[i];
 			obj.SetActive( i < text_.Length );

@@ -27,10 +27,7 @@ public class TableAccessor : CsvToDictionary{
 	
 	protected static string LoadTable(string tableName) {
 		// Names are prefixed with "table/", so pass a name relative to that folder.
-		string name = tableFolder_g + tableName;
-		TextAsset asset = Loader.LoadText(name);
-		string str = asset.text;
-		return str;
+		return Loader.LoadText(tableFolder_g + tableName).text;
 	}
 
     public class LineData

@@ -21,8 +21,6 @@ namespace GameMain
 		
 		private void StartResult()
 		{
-			GameMainData data = Singleton<GameMainData>.Instance;
-
 			Transition( new FSMBase.State( trDupResultDialog ) );
 		}
 
@@ -166,7 +164,6 @@ namespace GameMain
 		//
 		private FSMBase.Signal trDupResult( FSMBase.Signal signal )
 		{
-			GameMainData gdata = Singleton<GameMainData>.Instance;
 			switch ( signal )
 			{
 				case FSMBase.Signal.Enter:

@@ -68,8 +68,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static Object Instantiate( Object original ) { return Host.Clone( original, null ); }
-		public static Object Instantiate( Object original, Transform parent ) { return Host.Clone( original, parent ); }
 		public static T Instantiate<T>( T original ) where T : Object { return (T)Host.Clone( original, null ); }
 		public static T Instantiate<T>( T original, Transform parent ) where T : Object { return (T)Host.Clone( original, parent ); }
 	}
