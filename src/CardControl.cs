@@ -27,7 +27,7 @@ public class CardControl {
 		int card_size = 0;
 		// IDs 1 through 54 each contribute Num copies, so two IDs with Num 2 and 3 give a
 		// five-card deck.
-		for (int i = 1; i < 55; ++i) {
+		for (int i = (int)CardTableAccessor.ID.Start; i < (int)CardTableAccessor.ID.Num; ++i) {
 			CardTableAccessor.ID id = (CardTableAccessor.ID)i;
 			CardTableAccessor.Data card_data = inst.GetData(id);
 			card_size += card_data.Num;
@@ -37,7 +37,7 @@ public class CardControl {
 		Debug.Log ("cards_.Length = " + cards_.Length);
 
 		int make_idx = 0;
-		for (int i = 1; i < 55; ++i) {
+		for (int i = (int)CardTableAccessor.ID.Start; i < (int)CardTableAccessor.ID.Num; ++i) {
 			CardTableAccessor.ID id = (CardTableAccessor.ID)i;
 			CardTableAccessor.Data card_data = inst.GetData(id);
 			for (int j = 0; j < card_data.Num; ++j) {
@@ -83,7 +83,7 @@ public class CardControl {
 	}
 
 	public bool IsDrawToHand {
-		get { return HandNum < 5; }
+		get { return HandNum < HandNum_g; }
 	}
 	
 	public void ChangeHandCard(uint handidx, Card card) {

@@ -306,12 +306,12 @@ public class GameMainController : MonoBehaviour, GameMainView.Notify, GMViewDeck
 
 	protected void PlayBgm(SoundSe.Id bgm_id)
 	{
-		DaemonLocator<SoundSe>.Instance.Play (bgm_id, 1);		
+		DaemonLocator<SoundSe>.Instance.Play (bgm_id, SoundSe.bgm_ch_g);		
 	}
 
 	protected void FadeOutBgm(float second)
 	{
-		DaemonLocator<SoundSe>.Instance.Stop (second, 1);
+		DaemonLocator<SoundSe>.Instance.Stop (second, SoundSe.bgm_ch_g);
 	}
 
 	private void Awake()

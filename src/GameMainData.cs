@@ -43,7 +43,7 @@ public class GameMainData {
 	//------------------------
 	// 選択カードのMaskデータ
 	//------------------------
-	bool[] select_card_ = new bool[5];
+	bool[] select_card_ = new bool[CardControl.HandNum_g];
 	
 	public void SetSelectCard( uint idx, bool b_select )
 	{

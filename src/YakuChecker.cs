@@ -17,8 +17,8 @@ public class YakuChecker
 	public Yaku CheckYaku() {
 		yaku_.Reset() ;
 
-		int[] rank = new int[16] ;
-		int[] suit = new int[6] ;
+		int[] rank = new int[ ( int )CardTableAccessor.E_RANK.Num ] ;
+		int[] suit = new int[ ( int )CardTableAccessor.E_SUIT.Num ] ;
 		CollectRank( rank ) ;
 		CollectSuit( suit ) ;
 
@@ -33,12 +33,12 @@ public class YakuChecker
 			n_pair = CountPair( rank, ref b_high ) ;
 			n_kind = CountKind( rank ) ;
 
-			if ( suit[ 5 ] > 0 ) {
+			if ( suit[ ( int )CardTableAccessor.E_SUIT.Joker ] > 0 ) {
 				if ( n_pair == 2 ) {
 					n_pair  = 1 ;
 					n_kind  = 3 ;
 				} else if ( n_kind >= 2 ) {
-					n_kind += suit[ 5 ] ;
+					n_kind += suit[ ( int )CardTableAccessor.E_SUIT.Joker ] ;
 					n_pair  =  0 ;
 				}
 			}
@@ -46,7 +46,7 @@ public class YakuChecker
 			b_straight	= IsStraight( rank, ref b_royal ) ;
 			b_flush		= IsFlush( suit ) ;
 			if ( ! b_straight && ! b_flush ) {
-				switch ( suit[ 5 ] ) {
+				switch ( suit[ ( int )CardTableAccessor.E_SUIT.Joker ] ) {
 				case 0 :
 					break ;
 				case 1 :
@@ -54,7 +54,7 @@ public class YakuChecker
 					b_high	= IsHighPair( rank, 1 ) ;
 					break ;
 				default :  // 2
-					n_kind	= 1 + suit[ 5 ] ;
+					n_kind	= 1 + suit[ ( int )CardTableAccessor.E_SUIT.Joker ] ;
 					break ;
 				}
 			}
@@ -134,7 +134,7 @@ public class YakuChecker
 		foreach ( var card in card_list_ ) {
 			rank[ ( int )card.Rank ]++ ;
 		}
-		rank[ 1 ] = rank[ 14 ] ;
+		rank[ ( int )CardTableAccessor.E_RANK.SR01 ] = rank[ ( int )CardTableAccessor.E_RANK.R01 ] ;
 	}
 
 	private void CollectSuit( int[] suit ) {
@@ -148,10 +148,10 @@ public class YakuChecker
 
 	private int CountPair( int[] rank, ref bool b_high ) {
 		int n_pair = 0 ;
-		for ( int i = 2 ; i < rank.Length ; i++ ) {
+		for ( int i = ( int )CardTableAccessor.E_RANK.R02 ; i < rank.Length ; i++ ) {
 			if ( rank[ i ] == 2 ) {
 				n_pair++ ;
-				if ( i > 10 ) {
+				if ( i > ( int )CardTableAccessor.E_RANK.R10 ) {
 					b_high = true ;
 				}
 			}
@@ -161,7 +161,7 @@ public class YakuChecker
 
 	private int CountKind( int[] rank ) {
 		int n_kind = 1 ;
-		for ( int i = 2 ; i < rank.Length ; i++ ) {
+		for ( int i = ( int )CardTableAccessor.E_RANK.R02 ; i < rank.Length ; i++ ) {
 			if ( rank[ i ] > n_kind ) {
 				n_kind = rank[ i ] ;
 			}
@@ -172,7 +172,7 @@ public class YakuChecker
 	private bool IsHighPair( int[] rank, int joker_num ) {
 		bool b_high = false ;
 		
-		for ( int i = 11 ; i <= 14 ; i++ ) {
+		for ( int i = ( int )CardTableAccessor.E_RANK.R11 ; i <= ( int )CardTableAccessor.E_RANK.R01 ; i++ ) {
 			if ( rank[ i ] == ( 2 - joker_num ) ) {
 				b_high = true ;
 				break ;
@@ -184,7 +184,7 @@ public class YakuChecker
 
 	private bool IsPair( int[] rank ) {
 		bool b_pair = false ;
-		for ( int i = 2 ; i <= 14 ; i++ ) {
+		for ( int i = ( int )CardTableAccessor.E_RANK.R02 ; i <= ( int )CardTableAccessor.E_RANK.R01 ; i++ ) {
 			if ( rank[ i ] > 1 ) {
 				b_pair = true ;
 				break ;
@@ -226,16 +226,16 @@ public class YakuChecker
 			}
 		}
 
-		b_royal = ( m >= 10 ) ;
+		b_royal = ( m >= ( int )CardTableAccessor.E_RANK.R10 ) ;
 		
 		return n - m ;
 	}
 
 	private bool IsFlush( int[] suit ) {
 		bool b_flush = false ;
-		int num = 5 - suit[ 5 ] ;
+		int num = CardControl.HandNum_g - suit[ ( int )CardTableAccessor.E_SUIT.Joker ] ;
 
-		for ( int i = 1 ; i < 6 ; i++ ) {
+		for ( int i = ( int )CardTableAccessor.E_SUIT.Spade ; i < ( int )CardTableAccessor.E_SUIT.Num ; i++ ) {
 			if ( suit[ i ] >= num ) {
 				b_flush = true ;
 				break ;

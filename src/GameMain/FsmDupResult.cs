@@ -29,7 +29,7 @@ namespace GameMain
 			GameMainData gdata = Singleton<GameMainData>.Instance;
 
 			//  8回(円)目でリザルト画面に移る
-	 		if ( gdata.DupCount < 8 )
+	 		if ( gdata.DupCount < GameMainData.DupMaxCount_g )
 			{
 			// ダブルアップチャレンジを選択させる
 				Controller.changeMode( GameMainController.Mode.DupChallenge );

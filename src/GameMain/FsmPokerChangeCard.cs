@@ -7,7 +7,7 @@ namespace GameMain
 	public class FsmPokerChangeCard : GameMainController.GameMainFSMBase
 	{
 		private int count_;
-		private bool[] discard_card_ = new bool[ 5 ];
+		private bool[] discard_card_ = new bool[ CardControl.HandNum_g ];
 
 		public FsmPokerChangeCard( GameMainController controller ) : base( controller )
 		{
@@ -52,7 +52,7 @@ namespace GameMain
 			CardControl cctrl = Singleton<CardControl>.Instance;
 
 			// 裏にして
-			for ( uint i = 0; i < 5; i++ )
+			for ( uint i = 0; i < CardControl.HandNum_g; i++ )
 			{
 				Card card = cctrl.HandCard( i );
 				bool discard = ( (int)card.Id == LineData.UnDefineCode );
@@ -72,7 +72,7 @@ namespace GameMain
 			}
 
 			// 切り札以外をUIの枠外へ
-			for ( uint i = 0; i < 5; i++ )
+			for ( uint i = 0; i < CardControl.HandNum_g; i++ )
 			{
 				if ( true == discard_card_[ i ] )
 				{
@@ -89,7 +89,7 @@ namespace GameMain
 			}
 
 			// 切り札以外を浮かせながら裏表示にして元の位置へ
-			for ( uint i = 0; i < 5; i++ )
+			for ( uint i = 0; i < CardControl.HandNum_g; i++ )
 			{
 				if ( true == discard_card_[ i ] )
 				{
@@ -108,7 +108,7 @@ namespace GameMain
 			}
 
 			// 切り札以外を浮かせながら表
-			for ( uint i = 0; i < 5; i++ )
+			for ( uint i = 0; i < CardControl.HandNum_g; i++ )
 			{
 				if ( true == discard_card_[ i ] )
 				{

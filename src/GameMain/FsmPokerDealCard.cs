@@ -33,7 +33,7 @@ namespace GameMain
 					CardControl cctrl = Singleton<CardControl>.Instance;
 					cctrl.Shuffle();
 					
-					for ( int i = 0; i < 5; i++ )
+					for ( int i = 0; i < CardControl.HandNum_g; i++ )
 					{
 						cctrl.AddHandCard( cctrl.Draw() );
 					}
@@ -66,7 +66,7 @@ namespace GameMain
 		//
 		private IEnumerator _DealCard( Callback callback )
 		{
-			for ( uint i = 0; i < 5; i++ )
+			for ( uint i = 0; i < CardControl.HandNum_g; i++ )
 			{
 				View.Deck.SetCardKind( i, CardTableAccessor.ID.Back );
 				View.Deck.SetCardActive( i, true );
@@ -81,7 +81,7 @@ namespace GameMain
 
 			int block_cnt = 0;
 			CardControl cctrl = Singleton<CardControl>.Instance;
-			for ( uint i = 0; i < 5; i++ )
+			for ( uint i = 0; i < CardControl.HandNum_g; i++ )
 			{
 				View.Deck.AnimOpenCard( i, cctrl.HandCard( i ).Id, delegate(){ block_cnt--; } );
 				block_cnt++;

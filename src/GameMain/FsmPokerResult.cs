@@ -34,7 +34,7 @@ namespace GameMain
 					checker.Reset();
 
 					CardControl cctrl = Singleton<CardControl>.Instance;
-					for ( uint i = 0; i < 5; i++ )
+					for ( uint i = 0; i < CardControl.HandNum_g; i++ )
 					{
 						checker.AddCard( cctrl.HandCard( i ) );
 					}

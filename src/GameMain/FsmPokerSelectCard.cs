@@ -6,7 +6,7 @@ namespace GameMain
 {
 	public class FsmPokerSelectCard : GameMainController.GameMainFSMBase
 	{
-		private bool[] hold_card_ = new bool[ 5 ];
+		private bool[] hold_card_ = new bool[ CardControl.HandNum_g ];
 
 		public FsmPokerSelectCard( GameMainController controller ) : base( controller )
 		{
@@ -34,7 +34,7 @@ namespace GameMain
 			{
 				case FSMBase.Signal.Enter:
 				{
-					for ( int i = 0; i < 5; i++ )
+					for ( int i = 0; i < CardControl.HandNum_g; i++ )
 					{
 						hold_card_[ i ] = false;
 					}
@@ -65,7 +65,7 @@ namespace GameMain
 			hold_card_[ no ] = hold;
 
 			int holdCount = 0;
-			for ( int i = 0; i < 5; i++ )
+			for ( int i = 0; i < CardControl.HandNum_g; i++ )
 			{
 				if ( true == hold_card_[i] )
 				{
@@ -101,7 +101,7 @@ namespace GameMain
 		
 		public override void OnDeal()
 		{
-			for ( uint i = 0; i < 5; i++ )
+			for ( uint i = 0; i < CardControl.HandNum_g; i++ )
 			{
 				if ( ! hold_card_[i] )
 				{
