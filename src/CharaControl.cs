@@ -73,7 +73,7 @@ public class CharaControl
 				}
 			}
 
-			SetSisutation( serif_id, callback ) ;
+			SetSerif( serif_id, callback ) ;
 
 			situation_ = situation ;
 		} else {
@@ -113,7 +113,7 @@ public class CharaControl
 		situation_ = E_SITUATION.None ;
 	}
 
-	private void SetSisutation( int serif_id, Callback callback ) {
+	private void SetSerif( int serif_id, Callback callback ) {
 		++change_count_ ;
 
 		callback_ = callback ;
