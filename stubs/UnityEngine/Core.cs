@@ -81,14 +81,8 @@ namespace UnityEngine
 		public override string name { get { return game_object_.name; } set { game_object_.name = value; } }
 
 		public T GetComponent<T>() { return game_object_.GetComponent<T>(); }
-		public Component GetComponent( Type type ) { return game_object_.GetComponent( type ); }
 		public T[] GetComponents<T>() { return game_object_.GetComponents<T>(); }
 		public T GetComponentInChildren<T>( bool includeInactive = false ) { return game_object_.GetComponentInChildren<T>( includeInactive ); }
-
-		public void SendMessage( string methodName ) { game_object_.SendMessage( methodName ); }
-		public void SendMessage( string methodName, object value ) { game_object_.SendMessage( methodName, value ); }
-		public void SendMessage( string methodName, SendMessageOptions options ) { game_object_.SendMessage( methodName, options ); }
-		public void SendMessage( string methodName, object value, SendMessageOptions options ) { game_object_.SendMessage( methodName, value, options ); }
 	}
 
 	public class Behaviour : Component
@@ -186,8 +180,6 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal List<Component> components_ = new List<Component>();
 		bool active_self_ = true;
-
-		public GameObject() : this( "New Game Object" ) {}
 
 		public GameObject( string name )
 		{
@@ -300,8 +292,6 @@ namespace UnityEngine
 			return default( T );
 		}
 
-		public void SendMessage( string methodName ) { SendMessage( methodName, null, SendMessageOptions.RequireReceiver ); }
-		public void SendMessage( string methodName, object value ) { SendMessage( methodName, value, SendMessageOptions.RequireReceiver ); }
 		public void SendMessage( string methodName, SendMessageOptions options ) { SendMessage( methodName, null, options ); }
 
 		public void SendMessage( string methodName, object value, SendMessageOptions options )
@@ -452,9 +442,7 @@ namespace UnityEngine
 		static System.Random random_g = new System.Random();
 
 		public static void InitState( int seed ) { random_g = new System.Random( seed ); }
-		public static float value { get { return (float)random_g.NextDouble(); } }
 		public static int Range( int min, int max ) { return max <= min ? min : random_g.Next( min, max ); }
-		public static float Range( float min, float max ) { return min + ( max - min ) * value; }
 	}
 
 	public static class Debug

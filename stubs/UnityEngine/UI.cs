@@ -12,7 +12,6 @@ namespace UnityEngine.Events
 		UnityAction calls_ = null;
 
 		public void AddListener( UnityAction call ) { calls_ += call; }
-		public void RemoveAllListeners() { calls_ = null; }
 
 		public void Invoke()
 		{
@@ -35,8 +34,6 @@ namespace UnityEngine
 	public sealed class CanvasGroup : Behaviour
 	{
 		public float alpha { get; set; } = 1.0f;
-		public bool interactable { get; set; } = true;
-		public bool blocksRaycasts { get; set; } = true;
 	}
 }
 
